@@ -201,7 +201,7 @@ public static class host
                 Slider l => l.value + "/" + l.maxValue,
                 Button b => b.enabled ? "clickable" : "locked",
                 Image when o.GetComponent<Button>() == null => "open",
-                enemy_kontrol e when e.enabled => "zombie at " + Camera.main.WorldToScreenPoint(o.transform.position).x.ToString("0") + " " + Camera.main.WorldToScreenPoint(o.transform.position).y.ToString("0"),
+                enemy_kontrol e when e.enabled => Camera.main.WorldToScreenPoint(o.transform.position) is var p ? $"zombie at {p.x:0} {p.y:0}" : null,
                 _ => null
             }).Where(p => p != null).ToList();
             if (parts.Count > 0) s.Append(o.name + ": " + string.Join(", ", parts) + "\n");

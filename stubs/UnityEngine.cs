@@ -91,13 +91,16 @@ namespace UnityEngine
                     if (Math.Abs(pa.x - pb.x) * 2 >= a.size.x + b.size.x || Math.Abs(pa.y - pb.y) * 2 >= a.size.y + b.size.y) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    foreach (var m in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        m.Send(trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)b : new Collision2D { gameObject = b.gameObject });
-                    foreach (var m in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        m.Send(trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)a : new Collision2D { gameObject = a.gameObject });
+                    Touch(a, b, a.isTrigger || b.isTrigger);
+                    Touch(b, a, a.isTrigger || b.isTrigger);
                 }
             touching = now;
+        }
+
+        static void Touch(BoxCollider2D self, BoxCollider2D other, bool trigger)
+        {
+            foreach (var m in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+                m.Send(trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? other : new Collision2D { gameObject = other.gameObject });
         }
     }
 
