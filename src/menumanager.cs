@@ -83,8 +83,8 @@ public class menumanager : MonoBehaviour
         
         
         
-        videparatext1.text = "+$" + xx;
-        videoparatext2.text = "+$" + xx;
+        videparatext1.text = "+$1000";
+        videoparatext2.text = "+$1000";
 
     }
 

@@ -84,7 +84,7 @@ public class jobs
     public void menu_shows_prices_and_labels_and_locks_the_levels_not_reached()
     {
         Menu(2500, 2, 3, 3);
-        Assert.Equal(new[] { "$2500", "$2000", "$3000", "Lv.2", "Lv.3", "+$2000", "+$2000" },
+        Assert.Equal(new[] { "$2500", "$2000", "$3000", "Lv.2", "Lv.3", "+$1000", "+$1000" },
             new[] { "paratext", "atakupgradeText", "defansupgradeText", "atakleveltext", "defansleveltext", "videparatext1", "videoparatext2" }.Select(Text));
         Assert.Equal("3", Text("level3text"));
         Assert.True(Obj("level3").GetComponent<Button>().enabled);
