@@ -304,13 +304,12 @@ public class gamemanager : MonoBehaviour
             finalbasliktext.text = "mission failed";
             // A loss pays level * 100, so level 3 pays 300. A win pays level * 1000, so level 3
             // pays 3000.
-            int xxx = PlayerPrefs.GetInt("bolum") * 100;
-            int xxx2 = PlayerPrefs.GetInt("para") + xxx;
-            PlayerPrefs.SetInt("para", xxx2);
+            int kazanilanpara = PlayerPrefs.GetInt("bolum") * 100;
+            PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + kazanilanpara);
 
             finaluyari.SetActive(true);
 
-            kazanilanparatext.text = "$" + xxx;
+            kazanilanparatext.text = "$" + kazanilanpara;
 
             Invoke("finalCik",2f);
 
@@ -332,20 +331,18 @@ public class gamemanager : MonoBehaviour
             Debug.Log("player kazandi");
             finalbasliktext.text = "mission completed";
             
-            int xxx = PlayerPrefs.GetInt("bolum") * 1000;
-            int xxx2 = PlayerPrefs.GetInt("para") + xxx;
-            PlayerPrefs.SetInt("para", xxx2);
+            int kazanilanpara = PlayerPrefs.GetInt("bolum") * 1000;
+            PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + kazanilanpara);
             
             
             
-            kazanilanparatext.text = "$" + xxx;
+            kazanilanparatext.text = "$" + kazanilanpara;
             
             // The next level unlocks only when the highest unlocked level (or a higher one) is
             // won. Replaying an earlier level does not advance "level".
             if (PlayerPrefs.GetInt("bolum") >= PlayerPrefs.GetInt("level"))
             {
-                int artix = PlayerPrefs.GetInt("level") + 1;
-                PlayerPrefs.SetInt("level", artix);
+                PlayerPrefs.SetInt("level", PlayerPrefs.GetInt("level") + 1);
             }
             
             

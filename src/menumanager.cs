@@ -69,11 +69,9 @@ public class menumanager : MonoBehaviour
     {
         paratext.text = "$" + PlayerPrefs.GetInt("para");
         // The upgrade price is the current level * 1000, so going from Lv.2 to Lv.3 costs 2000.
-        int xx = PlayerPrefs.GetInt("attacklevel") * 1000;
-        atakupgradeText.text = "$" + xx;
+        atakupgradeText.text = "$" + PlayerPrefs.GetInt("attacklevel") * 1000;
         
-        int xx2 = PlayerPrefs.GetInt("defenselevel") * 1000;
-        defansupgradeText.text = "$" + xx2;
+        defansupgradeText.text = "$" + PlayerPrefs.GetInt("defenselevel") * 1000;
         
         atakleveltext.text = "Lv." + PlayerPrefs.GetInt("attacklevel");
         
@@ -94,15 +92,13 @@ public class menumanager : MonoBehaviour
     /// </summary>
     public void atakyukselt()
     {
-        int xx = PlayerPrefs.GetInt("attacklevel") * 1000;
+        int fiyat = PlayerPrefs.GetInt("attacklevel") * 1000;
 
-        if (PlayerPrefs.GetInt("para") >= xx)
+        if (PlayerPrefs.GetInt("para") >= fiyat)
         {
-            int xx2 = PlayerPrefs.GetInt("para") - xx;
-            PlayerPrefs.SetInt("para", xx2);
+            PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") - fiyat);
 
-            int xx3 = PlayerPrefs.GetInt("attacklevel") + 1;
-            PlayerPrefs.SetInt("attacklevel", xx3);
+            PlayerPrefs.SetInt("attacklevel", PlayerPrefs.GetInt("attacklevel") + 1);
             
             
             textkontrol();
@@ -115,15 +111,13 @@ public class menumanager : MonoBehaviour
     
     public void defansyukselt()
     {
-        int xx = PlayerPrefs.GetInt("defenselevel") * 1000;
+        int fiyat = PlayerPrefs.GetInt("defenselevel") * 1000;
 
-        if (PlayerPrefs.GetInt("para") >= xx)
+        if (PlayerPrefs.GetInt("para") >= fiyat)
         {
-            int xx2 = PlayerPrefs.GetInt("para") - xx;
-            PlayerPrefs.SetInt("para", xx2);
+            PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") - fiyat);
 
-            int xx3 = PlayerPrefs.GetInt("defenselevel") + 1;
-            PlayerPrefs.SetInt("defenselevel", xx3);
+            PlayerPrefs.SetInt("defenselevel", PlayerPrefs.GetInt("defenselevel") + 1);
             
             
             textkontrol();
