@@ -152,7 +152,7 @@ public class gamemanager : MonoBehaviour
             Invoke("mermigerisayimKontrol", 1f);
 
 
-            mermitext.text =  string.Empty + mermideger;
+            mermitext.text = "" + mermideger;
         }
         else
         {
@@ -174,7 +174,7 @@ public class gamemanager : MonoBehaviour
             Invoke("thundergerisayimKontrol", 1f);
 
 
-            thundertext.text =  string.Empty + thunderdeger;
+            thundertext.text = "" + thunderdeger;
         }
         else
         {
@@ -196,7 +196,7 @@ public class gamemanager : MonoBehaviour
             Invoke("wolfGerisayimKontrol", 1f);
 
 
-            wolftext.text =  string.Empty + wolfdeger;
+            wolftext.text = "" + wolfdeger;
         }
         else
         {
