@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of shared/jobs.md, then the rules they rest on. Each starts from a
+/// <summary>One test for each thing the game does, then the rules they rest on. Each starts from a
 /// scene load with its own PlayerPrefs file, and plays the scenes as the example program builds them.</summary>
 public class jobs
 {
